@@ -8,6 +8,6 @@ public class JALRITIA_UpdateGold : MonoBehaviour
 	{
 		// Reads the gold every frame, so the text follows changes without events. It needs a Text
 		// on this object.
-		GetComponent<Text>().text = JALRITIA_DataSave.GetGold().ToString();
+		GetComponent<Text>().text = ALNOZO.GetMyGold("Golds").ToString();
 	}
 }
