@@ -22,11 +22,9 @@ public class CN_PopManager : CN_Instance<CN_PopManager>
             return;
         }
 
-        // Without a canvas no popup is made, and that is the default.
-        if (canvas != null)
-        {
-            Instantiate(pfPop, canvas.transform).GetComponent<JALRITIA_PopUI>().SetText(str);
-        }
+        // Without a canvas the popup is made without a parent.
+        Transform parent = canvas != null ? canvas.transform : null;
+        Instantiate(pfPop, parent).GetComponent<JALRITIA_PopUI>().SetText(str);
     }
 
 }

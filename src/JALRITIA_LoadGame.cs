@@ -70,7 +70,7 @@ public class JALRITIA_LoadGame : MonoBehaviour
         if (slider != null)
         {
             // The value is on a 0–100 scale.
-            slider.value = progress;
+            slider.value = curProgressVaule;
         }
         //当progress为0.9的时候代表场景已经加载完毕
 

@@ -78,8 +78,6 @@ public class JALRITIA_Lottery : MonoBehaviour
         do
         {
             int showTimeType = 0;
-            // nowTime grows by one frame's Time.deltaTime per flash, not by the waited seconds.
-            nowTime += Time.deltaTime;
             //随机图片
             ItemIma.sprite = ItemSprite[Random.Range(0, ItemSprite.Length)];
             // For example, with ChangeAllTime 6 the delay is 0.05 s at first, 0.1 s after 2 s and
@@ -89,6 +87,7 @@ public class JALRITIA_Lottery : MonoBehaviour
             if (nowTime > ChangeAllTime / 5.0f * 3)
                 showTimeType = 2;
             yield return new WaitForSeconds(showItem[showTimeType]);
+            nowTime += showItem[showTimeType];
 
         } while (nowTime < ChangeAllTime);
 

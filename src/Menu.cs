@@ -36,8 +36,8 @@ public class Menu : MonoBehaviour {
         soundBt = ALNOZO.FD<Button>("soundBt");
 
         rmb6 = ALNOZO.FD<Image>("6rmb");
-        rmb10 = ALNOZO.FD<Image>("");
-        rmb20 = ALNOZO.FD<Image>("");
+        rmb10 = ALNOZO.FD<Image>("10rmb");
+        rmb20 = ALNOZO.FD<Image>("20rmb");
         heibaoRmb20 = ALNOZO.FD<Image>("heibao20rmb");
 
         shopCredits = ALNOZO.FD<Text>("creditText");
