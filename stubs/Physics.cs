@@ -18,8 +18,6 @@ namespace UnityEngine
         internal Vector3 Min => transform.position + Offset - HalfSize;
         internal Vector3 Max => transform.position + Offset + HalfSize;
 
-        internal bool Holds(Vector3 p) => Inside(p, Min, Max);
-
         internal static bool Inside(Vector3 p, Vector3 min, Vector3 max) =>
             p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
@@ -104,7 +102,6 @@ namespace UnityEngine
         public ContactPoint[] contacts;
         public Transform transform => collider.transform;
         public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct RaycastHit

@@ -217,8 +217,9 @@ public class GameSceneTests
         Host.Frame();
         Assert.False(far || wet);
         coin.transform.position = p.position;
+        Game.Make(gold, GameObject.FindGameObjectWithTag("car").transform.position);
         Host.Frame();
-        Assert.Equal((2, false, true), (Game.Golds, (bool)coin, p.GetComponent<AudioSource>().isPlaying));
+        Assert.Equal((4, false, true), (Game.Golds, (bool)coin, p.GetComponent<AudioSource>().isPlaying));
     }
 
     [Fact]
