@@ -45,9 +45,9 @@ public static class Scenes
     static AudioClip Clip(string name, float length = 1f) => new AudioClip { name = name, length = length };
     static Sprite Spr(string name) => new Sprite { name = name };
 
-    static T Box<T>(GameObject go, float x, float y, float z, bool trigger = false) where T : BoxCollider, new()
+    static BoxCollider Box(GameObject go, float x, float y, float z, bool trigger = false)
     {
-        var c = go.AddComponent<T>();
+        var c = go.AddComponent<BoxCollider>();
         c.size = new Vector3(x, y, z);
         c.isTrigger = trigger;
         return c;
@@ -210,7 +210,7 @@ public static class Scenes
     {
         var go = Obj(name, tag: tag);
         go.AddComponent<Rigidbody>();
-        Box<BoxCollider>(go, size, size, size);
+        Box(go, size, size, size);
         go.AddComponent<DetectMap>();
         return Host.Prefab(go);
     }
@@ -223,9 +223,9 @@ public static class Scenes
         cam.AddComponent<CameraFollow>();
 
         // The island's top is at 27, just above the water height 26.8; the thin water tops lie beside it.
-        Box<BoxCollider>(Obj("Map", null, 0, 22, 0, "Map"), 700, 10, 700);
-        Box<BoxCollider>(Obj("WaterTop1", null, 550, 20, 0, "water"), 400, 1, 700, true);
-        Box<BoxCollider>(Obj("WaterTop3", null, -550, 20, 0, "water"), 400, 1, 700, true);
+        Box(Obj("Map", null, 0, 22, 0, "Map"), 700, 10, 700);
+        Box(Obj("WaterTop1", null, 550, 20, 0, "water"), 400, 1, 700, true);
+        Box(Obj("WaterTop3", null, -550, 20, 0, "water"), 400, 1, 700, true);
         foreach (string name in new[] { "atkSound", "didi", "Penguin_SLP" }) Add<AudioSource>(name);
         Add<AudioSource>("RootMotion").clip = Clip("footsteps");
 
@@ -240,7 +240,7 @@ public static class Scenes
         con.sword = Obj("sword", player.transform);
         con.sheild = Obj("shield", player.transform);
         var atk = Obj("atkCollider", player.transform, 0, 0, 1.5f);
-        Box<BoxCollider>(atk, 1, 1, 1);
+        Box(atk, 1, 1, 1);
         atk.AddComponent<PenguinAtk>();
         con.startPos = new[] { (0, 0), (20, 0), (0, 20), (-20, 0), (0, -20) }.Select(p => Obj("startPos", null, p.Item1, 27.9f, p.Item2).transform).ToArray();
         con.on = Spr("on");
@@ -251,7 +251,7 @@ public static class Scenes
         swim.jumpSound = Clip("jump");
         swim.toucgWaterSound = Clip("touchWater");
         var jumper = Obj("jumper", tag: "jumper");
-        Box<BoxCollider>(Obj("jumperin", jumper.transform, tag: "jumperin"), 2, 0.5f, 2);
+        Box(Obj("jumperin", jumper.transform, tag: "jumperin"), 2, 0.5f, 2);
         con.jumper = Host.Prefab(jumper);
 
         var sled = Obj("sled", null, 10, 27.5f, 10, "car");
@@ -260,7 +260,7 @@ public static class Scenes
         car.downCarSound = Clip("downCar");
         sled.AddComponent<AudioSource>().clip = Clip("engine");
         sled.AddComponent<Rigidbody>();
-        Box<BoxCollider>(sled, 2, 1, 3);
+        Box(sled, 2, 1, 3);
         Obj("drivePos", sled.transform, 0, 0.5f);
         Obj("reset", null, 10, 27.5f, 30);
 
@@ -315,7 +315,7 @@ public static class Scenes
         var bomb = Obj("bomb");
         bomb.AddComponent<Bomber>();
         var charge = Obj("bld6", bomb.transform, tag: "bld6");
-        Box<BoxCollider>(charge, 1, 1, 1);
+        Box(charge, 1, 1, 1);
         charge.AddComponent<Rigidbody>();
         var s6 = spawners.AddComponent<Spawner6>();
         (s6.bld6, s6.t) = (Host.Prefab(bomb), centre);
@@ -324,12 +324,12 @@ public static class Scenes
         person.AddComponent<Animator>();
         var limb = Obj("body", person.transform);
         limb.AddComponent<Rigidbody>();
-        Box<BoxCollider>(limb, 1, 2, 1);
+        Box(limb, 1, 2, 1);
         var p1 = spawners.AddComponent<SpawnP1>();
         (p1.p1, p1.t) = (Host.Prefab(person), centre);
         var gold = Obj("gold", tag: "gold");
         gold.AddComponent<GoldRot>();
-        Box<BoxCollider>(gold, 1, 1, 1, true);
+        Box(gold, 1, 1, 1, true);
         spawners.AddComponent<GoldSpawner>().gold = Host.Prefab(gold);
     }
 }
