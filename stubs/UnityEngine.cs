@@ -427,13 +427,12 @@ namespace UnityEngine
         internal string sceneName;
     }
 
-    // Downloads file:// and http(s):// addresses at once; error holds why a download failed.
+    // Downloads file:// and http(s):// addresses at once, so it is done when made; error holds why a download failed.
     public class WWW
     {
         static readonly HttpClient http = new HttpClient();
         public string error;
         public Texture2D texture;
-        public bool isDone => true;
 
         public WWW(string url)
         {
