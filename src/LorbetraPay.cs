@@ -198,6 +198,16 @@ public class LorbetraPay : MonoBehaviour
     }
 
     /// <summary>
+    /// 海外NTShow开关
+    /// </summary>
+    /// <param name="str"></param>
+    public void javaToU3d_isShowNT(string str)
+    {
+        Debug.Log(TAG + "javaToU3d_isShowNT == " + str);
+        isShowNT = str;
+    }
+
+    /// <summary>
     /// 是否显示打印
     /// </summary>
     /// <param name="str"></param>

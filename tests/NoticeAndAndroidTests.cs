@@ -116,7 +116,7 @@ public class NoticeAndAndroidTests
         Activity pay = null;
         Game.Start("Menu", () =>
         {
-            LorbetraPay.Instance.isShowNT = "1";
+            Host.Send("LorbetraPay", "javaToU3d_isShowNT", "1");
             Host.Send("LorbetraPay", "javaToU3d_setUrl", "file://" + a + "||file://" + b + "|file:///no/such/file|");
             pay = Game.Pay();
         });
