@@ -184,7 +184,8 @@ public static class Scenes
         banner.gameObject.AddComponent<RawImage>();
         banner.gameObject.AddComponent<JALRITIA_UrlRIma>();
 
-        var lottery = Add<JALRITIA_Lottery>("Lottery", canvas);
+        // The lottery panel is made on the canvas each time it opens, and destroys itself when closed.
+        var lottery = Add<JALRITIA_Lottery>("Lottery");
         var lt = lottery.transform;
         lottery.LotteryBtn = Btn("LotteryBtn", lt, null);
         lottery.ItemIma = Add<Image>("ItemIma", lt);
@@ -197,13 +198,13 @@ public static class Scenes
         lottery.ExplainStr = "每次抽奖随机获得一件物品";
         lottery.HintStr = "获得物品";
         lottery.ChangeAllTime = 3;
-        lottery.gameObject.SetActive(false);
+        Host.Prefab(lottery.gameObject);
 
         Btn("start", canvas, m.StartGame);
         Btn("exit", canvas, m.ExitGame);
         Btn("soundBt", canvas, m.SoundControll);
         Btn("gift", canvas, m.ShowGiftAndAD);
-        Btn("lottery", canvas, () => lottery.gameObject.SetActive(true));
+        Btn("lottery", canvas, () => Object.Instantiate(lottery.gameObject, canvas));
     }
 
     static GameObject Body(string name, string tag, float size)

@@ -243,7 +243,10 @@ namespace UnityEngine
 
         static bool Shown(Transform t) => t == null || (t.localScale.x != 0 && t.localScale.y != 0 && Shown(t.parent));
 
-        internal static bool CanTap(Button b) => b && b.gameObject.activeInHierarchy && b.interactable && Shown(b.transform);
+        // A UI element is on the screen when it lies within 1920 x 1080 around the origin, where the canvases sit.
+        static bool Visible(Component c) => Shown(c.transform) && Math.Abs(c.transform.position.x) <= 960 && Math.Abs(c.transform.position.y) <= 540;
+
+        internal static bool CanTap(Button b) => b && b.gameObject.activeInHierarchy && b.interactable && Visible(b);
 
         // The components of active objects; the lists by type are made again only after a change.
         internal static IEnumerable<T> Live<T>()
@@ -306,12 +309,16 @@ namespace UnityEngine
             return null;
         }
 
-        // The active scene, each visible Text as "name: text", then the Buttons that can be tapped.
+        // The active scene, each visible Text, Slider and RawImage with a texture as "name: value", then
+        // the Buttons that can be tapped and the touch buttons that can be pressed.
         public static string Show()
         {
             var s = new StringBuilder("scene: " + activeScene + "\n");
-            foreach (Text t in Live<Text>().Where(t => Shown(t.transform))) s.Append(t.name + ": " + t.text + "\n");
+            foreach (Text t in Live<Text>().Where(Visible)) s.Append(t.name + ": " + t.text + "\n");
+            foreach (Slider b in Live<Slider>().Where(Visible)) s.Append(b.name + ": " + b.value + "\n");
+            foreach (RawImage r in Live<RawImage>().Where(r => r.texture != null && Visible(r))) s.Append(r.name + ": " + r.texture.name + "\n");
             s.Append("buttons: " + string.Join(", ", Live<Button>().Where(CanTap).Select(b => b.name)));
+            s.Append("\ntouch: " + string.Join(", ", Live<ETCButton>().Where(b => b.Pressable).Select(b => b.name)));
             return s.ToString();
         }
 

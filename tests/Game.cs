@@ -27,6 +27,13 @@ static class Game
         Host.Frame();
     }
 
+    // The Menu with the shop allowed by the Android side, and opened.
+    public static void Shop(Action before = null)
+    {
+        Start("Menu", () => { Host.Send("LorbetraPay", "javaToU3d_isShowShop", "1"); before?.Invoke(); });
+        Tap("ShopBt");
+    }
+
     public static string Scene => SceneManager.GetActiveScene().name;
     public static Transform Player => GameObject.FindGameObjectWithTag("Player").transform;
     public static int Golds => PlayerPrefs.GetInt("Golds");

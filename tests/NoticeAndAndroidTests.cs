@@ -140,7 +140,7 @@ public class NoticeAndAndroidTests
         Game.Start("Menu");
         Game.Tap("lottery");
         Host.Frame();
-        var lottery = Game.Find<JALRITIA_Lottery>("Lottery");
+        var lottery = Game.Find<JALRITIA_Lottery>("Lottery(Clone)");
         Assert.False(lottery.HintUI.activeInHierarchy);
         Game.Tap("LotteryBtn");
         Host.Run(2.5f);
@@ -153,6 +153,9 @@ public class NoticeAndAndroidTests
         Game.Tap("HintBtn");
         Host.Frame();
         Assert.False(lottery);
+        Game.Tap("lottery");
+        Host.Frame();
+        Assert.True(Game.Find<JALRITIA_Lottery>("Lottery(Clone)"));
     }
 
     [Fact]

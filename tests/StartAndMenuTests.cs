@@ -86,6 +86,7 @@ public class StartAndMenuTests
             Assert.Equal(Vector3.zero, t.localPosition);
             Game.Tap(close);
             Assert.Equal(3000, t.localPosition.x);
+            Assert.NotNull(Host.Tap(close));
         }
     }
 
@@ -117,7 +118,7 @@ public class StartAndMenuTests
     [Fact]
     public void BuyingGoldsWithTheStandInEndsUnpaid()
     {
-        Game.Start("Menu");
+        Game.Shop();
         Game.Tap("buyGold");
         Host.Frame();
         Assert.Equal((0, null, false), (Game.Golds, Game.Pop(), LorbetraPay.Instance.isBuy));
@@ -128,7 +129,7 @@ public class StartAndMenuTests
     {
         foreach (string heiBao in new[] { "0", "1" })
         {
-            Game.Start("Menu", () => Host.Send("LorbetraPay", "javaToU3d_isHeiBao", heiBao));
+            Game.Shop(() => Host.Send("LorbetraPay", "javaToU3d_isHeiBao", heiBao));
             var pay = Game.Pay(true);
             var got = new[] { 0, -400, -800 }.Select(x =>
             {
@@ -149,7 +150,7 @@ public class StartAndMenuTests
     [Fact]
     public void CreditsExchangeForGoldsOnlyWhenEnough()
     {
-        Game.Start("Menu");
+        Game.Shop();
         PlayerPrefs.SetInt("Credits", 150);
         Host.Drag("shopList", -1200, 0);
         Host.Frame();
@@ -185,6 +186,7 @@ public class StartAndMenuTests
     public void EquipmentCostsGoldsOnce()
     {
         Game.Start("Menu");
+        Game.Tap("equip");
         var items = new[] { ("Gun", 650, "gunicon", "hbg"), ("Sword", 500, "swordicon", "hbs"), ("Shield", 400, "sicon", "hbsld"), ("Jumper", 200, "jicon", "hbj"), ("Xueqiao", 350, "xqicon", "hbxq") };
         for (int i = 0; i < items.Length; i++)
         {
@@ -211,6 +213,7 @@ public class StartAndMenuTests
     public void EquippedItemIsMarkedAndWornInTheGame()
     {
         Game.Start("Menu");
+        Game.Tap("equip");
         PlayerPrefs.SetString("hasBuySword", "true");
         Host.Drag("equipList", -350, 0);
         Host.Frame();
