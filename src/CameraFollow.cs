@@ -7,10 +7,15 @@ public class CameraFollow : MonoBehaviour
 {
     public float distance = 2.5f;
     public float height = 1.5f;
+    Transform player;
+
+    void Start()
+    {
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+    }
 
     void LateUpdate()
     {
-        Transform player = GameObject.FindGameObjectWithTag("Player").transform;
         transform.position = player.position + new Vector3(0, height, -distance);
     }
 }
