@@ -287,7 +287,7 @@ public class Controller : MonoBehaviour {
     {
         // EquipDetect runs every frame. An unrecognised value leaves the current equipment
         // visibility unchanged.
-        if (PlayerPrefs.GetString("NowEquip") == "none" || PlayerPrefs.GetString("NowEquip") == null)
+        if (PlayerPrefs.GetString("NowEquip") == "none" || PlayerPrefs.GetString("NowEquip") == "")
         {
             gun.SetActive(false);
             sheild.SetActive(false);

@@ -75,11 +75,13 @@ public class JALRITIA_Lottery : MonoBehaviour
     IEnumerator ShowItem()
     {
         Debug.Log(TAG + " ShowItem Begin " + ChangeAllTime);
+        int showId;
         do
         {
             int showTimeType = 0;
             //随机图片
-            ItemIma.sprite = ItemSprite[Random.Range(0, ItemSprite.Length)];
+            showId = Random.Range(0, ItemSprite.Length);
+            ItemIma.sprite = ItemSprite[showId];
             // For example, with ChangeAllTime 6 the delay is 0.05 s at first, 0.1 s after 2 s and
             // 0.3 s after 3.6 s. showItem needs three entries.
             if (nowTime > ChangeAllTime / 3.0f)
@@ -92,8 +94,8 @@ public class JALRITIA_Lottery : MonoBehaviour
         } while (nowTime < ChangeAllTime);
 
         isBegin = false;
-        // Drawn separately from the last flashed picture. Its range is 0 to ItemSprite.Length - 1.
-        GetItemId = Random.Range(0, ItemSprite.Length);
+        // The item is the last picture flashed.
+        GetItemId = showId;
         HintUI.SetActive(true);
         // Shows HintStr, a space, then the item id.
         HintText.text = HintStr + ' ' + GetItemId;
@@ -102,8 +104,12 @@ public class JALRITIA_Lottery : MonoBehaviour
 
     void BeginLotteryBtnClick()
     {
+        // One draw at a time, each from the start.
+        if (isBegin)
+            return;
         Debug.LogError(TAG +"这里需要调用支付");
         isBegin = true;
+        nowTime = 0;
         StartCoroutine(ShowItem());
     }
 

@@ -7,6 +7,8 @@ public class JALRITIA_UrlRIma : MonoBehaviour
 {
     RawImage rawImage;
     int id;
+    // The last downloaded image, destroyed when the next one replaces it.
+    Texture2D loaded;
 
     // Start is called before the first frame update
     void Awake()
@@ -60,7 +62,9 @@ public class JALRITIA_UrlRIma : MonoBehaviour
         if (string.IsNullOrEmpty(www.error))
         {
             Texture2D temp = www.texture;
-            rawImage.texture = temp;
+            Destroy(loaded);
+            rawImage.texture = loaded = temp;
         }
+        www.Dispose();
     }
 }

@@ -45,6 +45,12 @@ public class PenguinAtk : MonoBehaviour
                 ALNOZO.PaySuccess("Credits", 2);
                 collision.transform.root.gameObject.GetComponent<RagDollControll>().canBeDes = true;
                 collision.transform.root.gameObject.GetComponent<Animator>().enabled = false;
+                // The bones start kinematic with rotation frozen; free them so they fall and take the push.
+                foreach (Rigidbody bot in collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>())
+                {
+                    bot.constraints = RigidbodyConstraints.None;
+                    bot.isKinematic = false;
+                }
                 Vector3 tem = collision.transform.position - transform.position;
                 collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(tem.normalized * 30, collision.transform.position, ForceMode.VelocityChange);
             }

@@ -200,6 +200,9 @@ public class Swimming : MonoBehaviour {
     {
         if (other.transform.tag == "water")
         {
+            // Leaving the surface: tell over from under by where the player now is.
+            isStayAtWaterSurface = false;
+            UnderOrOverWater();
             if (isOverWater)
             {
                 rb.drag = 0;
@@ -209,7 +212,6 @@ public class Swimming : MonoBehaviour {
                 rb.drag = 100;
                 anm.SetBool("swim", true);
             }
-            isStayAtWaterSurface = false;
         }
     }
 

@@ -63,6 +63,8 @@ public class VeicleControll : MonoBehaviour {
             isDriving = false;
         }
         Collider[] inRangeObjs = Physics.OverlapSphere(transform.position,1.5f);
+        // Hidden unless the player is found in range below.
+        driveBt.visible = false;
 		foreach (Collider col in inRangeObjs) {
 			if (col.transform.tag == "Player") {
 				if (Vector3.Distance(col.transform.position, transform.position) <= 1.5f && !isOnCar && PlayerPrefs.GetString("hasBuyXueqiao") == "true") {

@@ -129,6 +129,7 @@ namespace UnityEngine
                 if (!d.target) continue;
                 if (d.target is GameObject go) Kill(go);
                 else if (d.target is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); Changed(); }
+                else d.target.destroyed = true;
             }
             AsyncOperation op = pending.FirstOrDefault(p => p.allowSceneActivation);
             if (op != null)

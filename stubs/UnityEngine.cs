@@ -447,6 +447,9 @@ namespace UnityEngine
                 error = e.GetBaseException().Message;
             }
         }
+
+        // The download is already whole, so there is nothing left to release.
+        public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]

@@ -64,7 +64,7 @@ public class GameSceneTests
         Host.Frame();
         var person = Game.Make(Game.Spawner<SpawnP1>().p1, p.position + ahead);
         Host.Frame();
-        Assert.Equal((2, true, false), (Game.Credits, person.GetComponent<RagDollControll>().canBeDes, person.GetComponent<Animator>().enabled));
+        Assert.Equal((2, true, false, false), (Game.Credits, person.GetComponent<RagDollControll>().canBeDes, person.GetComponent<Animator>().enabled, person.transform.GetComponentInChildren<Rigidbody>().isKinematic));
         var building = Game.Make(Game.Spawner<Spawner>().bld1, p.position + ahead);
         Host.Frame();
         Assert.Equal(3, Game.Credits);
