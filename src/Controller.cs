@@ -142,8 +142,6 @@ public class Controller : MonoBehaviour {
     }
     void OnCollisionEnter(Collision collision)
     {
-        ContactPoint contact = collision.contacts[0];
-        Vector3 pos = contact.point;
         if (collision.transform.tag == "a1" || collision.transform.tag == "a2")
         {
             if (isRun)

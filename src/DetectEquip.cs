@@ -136,10 +136,9 @@ public class DetectEquip : MonoBehaviour
             }
         }
 
-        Vector2 equipItemBgXY = equipItemBg.anchoredPosition;
         // Past ±1600 the background returns to the origin. Lerp with t = 1 gives the target
         // exactly, so this is a jump, not a slide.
-        if (equipItemBgXY.x <= -1600)
+        if (equipItemBg.anchoredPosition.x <= -1600)
         {
             equipItemBg.anchoredPosition = Vector3.Lerp(equipItemBg.anchoredPosition,Vector3.zero,1);
         }

@@ -61,9 +61,8 @@ public class JALRITIA_UrlRIma : MonoBehaviour
         // A failed download keeps the previous texture.
         if (string.IsNullOrEmpty(www.error))
         {
-            Texture2D temp = www.texture;
             Destroy(loaded);
-            rawImage.texture = loaded = temp;
+            rawImage.texture = loaded = www.texture;
         }
         www.Dispose();
     }

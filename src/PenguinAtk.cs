@@ -19,8 +19,6 @@ public class PenguinAtk : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        ContactPoint contact = collision.contacts[0];
-        Vector3 pos = contact.point;
         if (collision.transform.tag == "a1" || collision.transform.tag == "a2")
         {
             if (GetComponentInParent<Controller>().info.IsName("atk"))

@@ -68,8 +68,7 @@ public class ShopItemDetecter : MonoBehaviour
                 SetScale(six, 1);
             }
         }
-        Vector2 newPos = shopItemBg.anchoredPosition;
-        if(newPos.x <= -1600)
+        if(shopItemBg.anchoredPosition.x <= -1600)
         {
             // Lerp with t = 1 returns the target, so the background jumps straight to (0,0) once
             // it passes 1600 either way.

@@ -132,8 +132,7 @@ public class Swimming : MonoBehaviour {
         }
         if (Input.GetKey(KeyCode.E) || ETCInput.GetButton("up"))
         {
-            Vector3 p = transform.position;
-            if (p.y < curCollideWaterHeight)
+            if (transform.position.y < curCollideWaterHeight)
             {
                 rb.drag = 100;
                 transform.Translate(Vector3.up * 4.0f * Time.deltaTime);

@@ -54,8 +54,7 @@ public class VeicleControll : MonoBehaviour {
     }
 
     void Update () {
-        Vector2 pos = carThumb.GetComponent<RectTransform>().anchoredPosition;
-        if(pos.x != 0 || carThumb.GetComponent<RectTransform>().anchoredPosition.y != 0){
+        if(carThumb.GetComponent<RectTransform>().anchoredPosition.x != 0 || carThumb.GetComponent<RectTransform>().anchoredPosition.y != 0){
             isDriving = true;
 
         }
@@ -119,9 +118,6 @@ public class VeicleControll : MonoBehaviour {
 
     void OnCollisionEnter(Collision collision)
     {
-        ContactPoint contact = collision.contacts[0];
-        Vector3 co = contact.point;
-
         if (collision.transform.tag == "a1" || collision.transform.tag == "a2")
         {
             ALNOZO.PaySuccess("Credits",PlayerPrefs.GetInt("DT") + 1);
