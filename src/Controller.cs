@@ -169,7 +169,7 @@ public class Controller : MonoBehaviour {
             for (int i = 0; i < collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>().Length; i++)
             {
                 collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>()[i].constraints = RigidbodyConstraints.None;
-                collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>()[i].GetComponent<Rigidbody>().isKinematic = false;
+                collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>()[i].isKinematic = false;
             }
             Vector3 dir = collision.transform.position - transform.position;
             collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(dir.normalized * 30, collision.transform.position, ForceMode.Impulse);

@@ -23,7 +23,7 @@ public class DetectMap : MonoBehaviour
         if(canD)
         {
             // It drops 5 units per second until within dis of a Map-tagged surface.
-            transform.root.gameObject.transform.Translate(Vector3.down * 5 *Time.deltaTime); // 如果没有的话 就向下
+            transform.root.Translate(Vector3.down * 5 *Time.deltaTime); // 如果没有的话 就向下
         }
 
     }

@@ -21,7 +21,7 @@ public class GoldRot : MonoBehaviour
 
         // Coins 150 or more units from the player are removed, including spawns placed farther
         // out.
-        if(Vector3.Distance(transform.position, player.gameObject.transform.position) >= 150)
+        if(Vector3.Distance(transform.position, player.transform.position) >= 150)
         {
             Destroy(gameObject);
         }

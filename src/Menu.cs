@@ -124,13 +124,13 @@ public class Menu : MonoBehaviour {
 
     public void CloseUI(Image i)
     {
-        i.transform.gameObject.transform.localPosition = new Vector3(3000, 0, 0);
+        i.transform.localPosition = new Vector3(3000, 0, 0);
         i.transform.SetAsFirstSibling();
     }
 
     public void OpenUI(Image i)
     {
-        i.transform.gameObject.transform.localPosition = Vector3.zero;
+        i.transform.localPosition = Vector3.zero;
         i.transform.SetAsLastSibling();
     }
 

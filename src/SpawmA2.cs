@@ -27,6 +27,6 @@ public class SpawmA2 : MonoBehaviour
         y = Random.Range(0, 6);
         z = Random.Range(-320, 320);
         if(GameObject.FindGameObjectsWithTag("a2").Length < maxAmount)
-            Instantiate(go , t.transform.position + new Vector3(x , y,z), Quaternion.identity);
+            Instantiate(go , t.position + new Vector3(x , y,z), Quaternion.identity);
     }
 }

@@ -26,6 +26,6 @@ public class SpawnP1 : MonoBehaviour {
         z = Random.Range(-400, 400);
 
         if (GameObject.FindGameObjectsWithTag("rdCollider").Length < maxAmount)
-            Instantiate(go, t.transform.position + new Vector3(x, y, z), Quaternion.identity);
+            Instantiate(go, t.position + new Vector3(x, y, z), Quaternion.identity);
     }
 }

@@ -25,6 +25,6 @@ public class Spawner3 : MonoBehaviour
         y = Random.Range(0, 6);
         z = Random.Range(-320, 320);
         if(GameObject.FindGameObjectsWithTag("bld3").Length < maxAmount)
-            Instantiate(go , t.transform.position + new Vector3(x , y,z), Quaternion.identity);
+            Instantiate(go , t.position + new Vector3(x , y,z), Quaternion.identity);
     }
 }

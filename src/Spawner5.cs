@@ -29,7 +29,7 @@ public class Spawner5 : MonoBehaviour {
         z = Random.Range(-320, 320);
 
         if (GameObject.FindGameObjectsWithTag("bld5").Length < maxAmount)
-            Instantiate(go, t.transform.position + new Vector3(x, y, z), Quaternion.identity);
+            Instantiate(go, t.position + new Vector3(x, y, z), Quaternion.identity);
     }
 
 }

@@ -275,7 +275,7 @@ public class Swimming : MonoBehaviour {
 
     public bool IsGroundMethod()
     {
-        Vector3 pos = player.transform.position;
+        Vector3 pos = player.position;
         RaycastHit hit;
         if (Physics.Raycast(pos, -Vector3.up, out hit, lenth + GetComponent<CapsuleCollider>().height / 2))
         {

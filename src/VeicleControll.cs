@@ -136,7 +136,7 @@ public class VeicleControll : MonoBehaviour {
             foreach (Rigidbody bot in bots)
             {
                 bot.constraints = RigidbodyConstraints.None;
-                bot.GetComponent<Rigidbody>().isKinematic = false;
+                bot.isKinematic = false;
             }
             Vector3 t = collision.transform.position - transform.position;
             collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(t.normalized * 60, collision.transform.position, ForceMode.Impulse);
@@ -182,7 +182,7 @@ public class VeicleControll : MonoBehaviour {
     {
         if (other.transform.tag == "water")
         {
-            transform.position = reset.transform.position;
+            transform.position = reset.position;
             Instantiate(pop);
         }
     }
