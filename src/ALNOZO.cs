@@ -82,9 +82,9 @@ public static class ALNOZO
     public static void PaySuccess(string moneyName, int addGold)
     {
         // A missing key reads 0. A negative amount subtracts, and a total past int.MaxValue wraps.
-        int botSold = PlayerPrefs.GetInt(moneyName);
-        botSold += addGold;
-        PlayerPrefs.SetInt(moneyName, botSold);
+        int total = PlayerPrefs.GetInt(moneyName);
+        total += addGold;
+        PlayerPrefs.SetInt(moneyName, total);
     }
 
     public static void SoundOff()

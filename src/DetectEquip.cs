@@ -147,9 +147,9 @@ public class DetectEquip : MonoBehaviour
             equipItemBg.anchoredPosition = Vector3.Lerp(equipItemBg.anchoredPosition, Vector3.zero, 1);
         }
     }
-    void SetScale(Image i, float var)
+    void SetScale(Image i, float scale)
     {
-        i.transform.localScale = new Vector3(var, var, var);
+        i.transform.localScale = new Vector3(scale, scale, scale);
     }
 
     void SetBtOne()

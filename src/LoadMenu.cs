@@ -9,7 +9,7 @@ public class LoadMenu : MonoBehaviour
     //载入进度条 
 
     private Image progressBar;
-    private Image ktxx;
+    private Image splash;
     //自定义进度条朝目标移动的速度
     private float loadSpeed = 1f;
     //进度条的目标数值
@@ -22,7 +22,7 @@ public class LoadMenu : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
-        ktxx = GameObject.Find("ktxx").GetComponent<Image>();
+        splash = GameObject.Find("ktxx").GetComponent<Image>();
         progressBar = this.GetComponent<Image>();
         progressAmount = this.GetComponentInChildren<Text>();
         progressBar.fillAmount = 0;
@@ -75,7 +75,7 @@ public class LoadMenu : MonoBehaviour
     private IEnumerator WaitSplash()
     {
         yield return new WaitForSeconds(2.5f);
-        ktxx.transform.localScale = Vector3.zero;
+        splash.transform.localScale = Vector3.zero;
         StartCoroutine(AsyncLoad());
 
     }

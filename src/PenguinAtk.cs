@@ -28,8 +28,8 @@ public class PenguinAtk : MonoBehaviour
                 // The direction from this collider to the struck object is normalized, so only the
                 // multiplier sets the strength: 50 for animals, 30 for ragdolls, 10 for buildings.
                 // VelocityChange ignores the target's mass.
-                Vector3 tem = collision.transform.position - transform.position;
-                collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(tem.normalized * 50, collision.transform.position, ForceMode.VelocityChange);
+                Vector3 dir = collision.transform.position - transform.position;
+                collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(dir.normalized * 50, collision.transform.position, ForceMode.VelocityChange);
             }
 
         }
@@ -44,13 +44,13 @@ public class PenguinAtk : MonoBehaviour
                 collision.transform.root.gameObject.GetComponent<RagDollControll>().canBeDes = true;
                 collision.transform.root.gameObject.GetComponent<Animator>().enabled = false;
                 // The bones start kinematic with rotation frozen; free them so they fall and take the push.
-                foreach (Rigidbody bot in collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>())
+                foreach (Rigidbody bone in collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>())
                 {
-                    bot.constraints = RigidbodyConstraints.None;
-                    bot.isKinematic = false;
+                    bone.constraints = RigidbodyConstraints.None;
+                    bone.isKinematic = false;
                 }
-                Vector3 tem = collision.transform.position - transform.position;
-                collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(tem.normalized * 30, collision.transform.position, ForceMode.VelocityChange);
+                Vector3 dir = collision.transform.position - transform.position;
+                collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(dir.normalized * 30, collision.transform.position, ForceMode.VelocityChange);
             }
         }
         if (collision.transform.tag == "bld1" || collision.transform.tag == "bld2" || collision.transform.tag == "bld3" || collision.transform.tag == "bld4" || collision.transform.tag == "bld5")
@@ -58,8 +58,8 @@ public class PenguinAtk : MonoBehaviour
             if (GetComponentInParent<Controller>().info.IsName("atk"))
             {
                 ALNOZO.PaySuccess("Credits", 1);
-                Vector3 tem = collision.transform.position - transform.position;
-                collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(tem.normalized * 10, collision.transform.position, ForceMode.VelocityChange);
+                Vector3 dir = collision.transform.position - transform.position;
+                collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(dir.normalized * 10, collision.transform.position, ForceMode.VelocityChange);
             }
 
         }

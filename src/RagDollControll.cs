@@ -2,18 +2,18 @@ using UnityEngine;
 
 public class RagDollControll : MonoBehaviour {
 
-    private Rigidbody[] rigds;
+    private Rigidbody[] bodies;
     public bool canBeDes;
 
     /// <summary>
     /// Every child body starts kinematic with rotation frozen.
     /// </summary>
     void Start () {
-        rigds = gameObject.GetComponentsInChildren<Rigidbody>();
-        foreach(Rigidbody rg in rigds)
+        bodies = gameObject.GetComponentsInChildren<Rigidbody>();
+        foreach(Rigidbody body in bodies)
         {
-            rg.isKinematic = true ;
-            rg.constraints = RigidbodyConstraints.FreezeRotation;
+            body.isKinematic = true ;
+            body.constraints = RigidbodyConstraints.FreezeRotation;
         }
     }
 	

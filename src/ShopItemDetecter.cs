@@ -82,8 +82,8 @@ public class ShopItemDetecter : MonoBehaviour
 
     }
 
-    void SetScale(Image i , float var)
+    void SetScale(Image i , float scale)
     {
-        i.transform.localScale = new Vector3(var, var, var);
+        i.transform.localScale = new Vector3(scale, scale, scale);
     }
 }

@@ -121,8 +121,8 @@ public class VeicleControll : MonoBehaviour {
         if (collision.transform.tag == "a1" || collision.transform.tag == "a2")
         {
             ALNOZO.PaySuccess("Credits",PlayerPrefs.GetInt("DT") + 1);
-            Vector3 t = collision.transform.position - transform.position;
-            collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(t.normalized*60, collision.transform.position, ForceMode.VelocityChange);
+            Vector3 dir = collision.transform.position - transform.position;
+            collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(dir.normalized*60, collision.transform.position, ForceMode.VelocityChange);
         }
 
         if (collision.transform.root.gameObject.tag == "rdCollider")
@@ -131,15 +131,15 @@ public class VeicleControll : MonoBehaviour {
             ALNOZO.PaySuccess("Credits",2 * (PlayerPrefs.GetInt("DT") + 1));
             collision.transform.root.gameObject.GetComponent<RagDollControll>().canBeDes = true;
             collision.transform.root.gameObject.GetComponent<Animator>().enabled = false;
-            Rigidbody[] bots = collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>();
+            Rigidbody[] bones = collision.transform.root.gameObject.GetComponentsInChildren<Rigidbody>();
 
-            foreach (Rigidbody bot in bots)
+            foreach (Rigidbody bone in bones)
             {
-                bot.constraints = RigidbodyConstraints.None;
-                bot.isKinematic = false;
+                bone.constraints = RigidbodyConstraints.None;
+                bone.isKinematic = false;
             }
-            Vector3 t = collision.transform.position - transform.position;
-            collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(t.normalized * 60, collision.transform.position, ForceMode.Impulse);
+            Vector3 dir = collision.transform.position - transform.position;
+            collision.transform.GetComponent<Rigidbody>().AddForceAtPosition(dir.normalized * 60, collision.transform.position, ForceMode.Impulse);
         }
 
         if (collision.transform.tag == "bld6")
