@@ -63,8 +63,8 @@ public class Swimming : MonoBehaviour {
     {
         water1 = ALNOZO.FD<Transform>("WaterTop1");
         water3 = ALNOZO.FD<Transform>("WaterTop3");
-        water1.position = new Vector3(water1.position.x,26.8f,water1.position.z);
-        water3.position = new Vector3(water3.position.x, 26.8f, water3.position.z);
+        water1.position = new Vector3(water1.position.x,curCollideWaterHeight,water1.position.z);
+        water3.position = new Vector3(water3.position.x, curCollideWaterHeight, water3.position.z);
         rb = GetComponent<Rigidbody>();
         anm = GetComponent<Animator>();
         player = GetComponent<Transform>();
